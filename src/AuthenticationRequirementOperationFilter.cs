@@ -1,0 +1,48 @@
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.OpenApi.Models;
+using Swashbuckle.AspNetCore.SwaggerGen;
+
+namespace EndpointMapper.OpenApi;
+
+public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
+{
+    private readonly string? _defaultSchema;
+    
+    public AuthenticationRequirementOperationFilter(IAuthenticationSchemeProvider schemeProvider)
+    {
+        // Resolved once at construction, so a default scheme registered or changed afterwards is
+        // not seen.
+        var defaultAuthenticationScheme = schemeProvider.GetDefaultAuthenticateSchemeAsync().GetAwaiter().GetResult();
+        _defaultSchema = defaultAuthenticationScheme?.Name;
+    }
+
+    public void Apply(OpenApiOperation operation, OperationFilterContext context)
+    {
+        // Only the first AuthorizeAttribute counts; schemes named on further attributes are
+        // ignored.
+        var authorizeAttribute = context.ApiDescription.ActionDescriptor.EndpointMetadata
+            .OfType<AuthorizeAttribute>()
+            .ElementAtOrDefault(0);
+        
+        if (authorizeAttribute is null)
+            return;
+
+        // AuthenticationSchemes is taken as one reference Id, so a comma-separated list such as
+        // "Bearer,Cookies" yields a single unmatched Id; if both are null, Id is null.
+        var scheme = authorizeAttribute.AuthenticationSchemes ?? _defaultSchema;
+
+        var securityRequirement = new OpenApiSecurityScheme
+        {
+            Reference = new OpenApiReference
+            {
+                Type = ReferenceType.SecurityScheme,
+                Id = scheme
+            }
+        };
+        
+        // Scheme references carry an empty scope list.
+        operation.Security.Add(
+            new OpenApiSecurityRequirement { [securityRequirement] = Array.Empty<string>() });
+    }
+}
