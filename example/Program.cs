@@ -11,5 +11,5 @@ var app = builder.Build();
 app.UseSwagger();
 app.MapGet("/open", () => "open");
 app.MapGet("/default", [Authorize] () => "default");
-app.MapGet("/admin", [Authorize(AuthenticationSchemes = "Admin")] () => "admin");
+app.MapGet("/admin", [Authorize(AuthenticationSchemes = "Admin, Cookies")] () => "admin");
 app.Run();

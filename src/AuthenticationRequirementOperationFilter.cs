@@ -28,21 +28,24 @@ public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
         if (authorizeAttribute is null)
             return;
 
-        // AuthenticationSchemes is taken as one reference Id, so a comma-separated list such as
-        // "Bearer,Cookies" yields a single unmatched Id; if both are null, Id is null.
-        var scheme = authorizeAttribute.AuthenticationSchemes ?? _defaultSchema;
+        // Each of the comma-separated AuthenticationSchemes is an alternative requirement.
+        var schemes = (authorizeAttribute.AuthenticationSchemes ?? _defaultSchema ?? "")
+            .Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries);
 
-        var securityRequirement = new OpenApiSecurityScheme
+        foreach (var scheme in schemes)
         {
-            Reference = new OpenApiReference
+            var securityRequirement = new OpenApiSecurityScheme
             {
-                Type = ReferenceType.SecurityScheme,
-                Id = scheme
-            }
-        };
+                Reference = new OpenApiReference
+                {
+                    Type = ReferenceType.SecurityScheme,
+                    Id = scheme
+                }
+            };
         
-        // Scheme references carry an empty scope list.
-        operation.Security.Add(
-            new OpenApiSecurityRequirement { [securityRequirement] = Array.Empty<string>() });
+            // Scheme references carry an empty scope list.
+            operation.Security.Add(
+                new OpenApiSecurityRequirement { [securityRequirement] = Array.Empty<string>() });
+        }
     }
 }

@@ -9,10 +9,10 @@ public class SwaggerTest
     {
         using var factory = new WebApplicationFactory<Program>();
         var paths = JsonNode.Parse(await factory.CreateClient().GetStringAsync("/swagger/v1/swagger.json"))!["paths"]!;
-        string Scheme(string path) => paths[path]!["get"]!["security"]?[0]!.AsObject().Single().Key;
+        string Security(string path) => paths[path]!["get"]!["security"]?.ToJsonString();
 
-        Assert.Null(Scheme("/open"));
-        Assert.Equal("Cookies", Scheme("/default"));
-        Assert.Equal("Admin", Scheme("/admin"));
+        Assert.Null(Security("/open"));
+        Assert.Equal("""[{"Cookies":[]}]""", Security("/default"));
+        Assert.Equal("""[{"Admin":[]},{"Cookies":[]}]""", Security("/admin"));
     }
 }
