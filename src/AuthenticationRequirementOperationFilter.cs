@@ -7,14 +7,14 @@ namespace EndpointMapper.OpenApi;
 
 public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
 {
-    private readonly string? _defaultSchema;
+    private readonly string? _defaultScheme;
     
     public AuthenticationRequirementOperationFilter(IAuthenticationSchemeProvider schemeProvider)
     {
         // Resolved once at construction, so a default scheme registered or changed afterwards is
         // not seen.
         var defaultAuthenticationScheme = schemeProvider.GetDefaultAuthenticateSchemeAsync().GetAwaiter().GetResult();
-        _defaultSchema = defaultAuthenticationScheme?.Name;
+        _defaultScheme = defaultAuthenticationScheme?.Name;
     }
 
     public void Apply(OpenApiOperation operation, OperationFilterContext context)
@@ -29,7 +29,7 @@ public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
             return;
 
         // Each of the comma-separated AuthenticationSchemes is an alternative requirement.
-        var schemes = (authorizeAttribute.AuthenticationSchemes ?? _defaultSchema ?? "")
+        var schemes = (authorizeAttribute.AuthenticationSchemes ?? _defaultScheme ?? "")
             .Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries);
 
         foreach (var scheme in schemes)
