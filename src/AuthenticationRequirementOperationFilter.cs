@@ -34,7 +34,7 @@ public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
 
         foreach (var scheme in schemes)
         {
-            var securityRequirement = new OpenApiSecurityScheme
+            var securityScheme = new OpenApiSecurityScheme
             {
                 Reference = new OpenApiReference
                 {
@@ -45,7 +45,7 @@ public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
         
             // Scheme references carry an empty scope list.
             operation.Security.Add(
-                new OpenApiSecurityRequirement { [securityRequirement] = Array.Empty<string>() });
+                new OpenApiSecurityRequirement { [securityScheme] = Array.Empty<string>() });
         }
     }
 }
