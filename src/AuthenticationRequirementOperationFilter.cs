@@ -23,7 +23,7 @@ public sealed class AuthenticationRequirementOperationFilter : IOperationFilter
         // ignored.
         var authorizeAttribute = context.ApiDescription.ActionDescriptor.EndpointMetadata
             .OfType<AuthorizeAttribute>()
-            .ElementAtOrDefault(0);
+            .FirstOrDefault();
         
         if (authorizeAttribute is null)
             return;
